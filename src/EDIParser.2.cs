@@ -322,7 +322,7 @@ namespace ComptaMetier.EDI
                                                 // code appears anywhere in the DFA code. If none
                                                 // matches, the null dereference below throws, and
                                                 // the catch logs the error and moves on.
-                                                var oDicElement = required2035GroupedValues.Elements.FirstOrDefault(e => oDFAElement.Attribute("CODE").Value.Contains(e.Attribute(CONST_DFA_ATTRIBUTE_CODE_MATCHING).Value));
+                                                var oDicElement = required2035GroupedValues.Elements.FirstOrDefault(e => oDFAElement.Attribute(CONST_DFA_ATTRIBUTE_CODE).Value.Contains(e.Attribute(CONST_DFA_ATTRIBUTE_CODE_MATCHING).Value));
                                                 if (oDicElement.Attribute(CONST_DICO_CHAMP_TYPE).Value != TYPE_NAD)
                                                 {
                                                     iNbElementsCreated += InsertDFAIntoEDI(oDFAElement, oDicElement, sZonePrefix, required2035GenericGroup.Indice, iGroupOccurs);
@@ -342,7 +342,7 @@ namespace ComptaMetier.EDI
                                                     // All DFA zones of this repetition that belong to
                                                     // the NAD are wrapped together, so one NAD segment
                                                     // is built from every part of the address.
-                                                    iNbElementsCreated += InsertDFAIntoEDI(new XElement("DFANADS", required2035GenericGroup.Elements.Where(m => m.Attribute("CODE").Value.Contains(oDicElement.Attribute(CONST_DFA_ATTRIBUTE_CODE_MATCHING).Value)).ToList()), oDicElement, sZonePrefix, required2035GenericGroup.Indice, iGroupOccurs);
+                                                    iNbElementsCreated += InsertDFAIntoEDI(new XElement("DFANADS", required2035GenericGroup.Elements.Where(m => m.Attribute(CONST_DFA_ATTRIBUTE_CODE).Value.Contains(oDicElement.Attribute(CONST_DFA_ATTRIBUTE_CODE_MATCHING).Value)).ToList()), oDicElement, sZonePrefix, required2035GenericGroup.Indice, iGroupOccurs);
                                                 }
                                             }
                                             catch (Exception excep)

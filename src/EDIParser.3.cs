@@ -287,20 +287,20 @@ namespace ComptaMetier.EDI
             }
             else
             {
-                //On va essayer de convertir la valeur du DFA en décimal en fonction de la culture du thread en cours.
+                //On va essayer de convertir la valeur du DFA en décimal, avec ',' ou '.' comme séparateur décimal.
                 decimal sValue;
-                // Parsing follows the current thread culture, so the same DFA text can give
-                // different amounts on different machines. Under a French culture "1 234,56"
-                // parses as 1234.56. NumberStyles.Number accepts a leading sign, thousands
-                // separators and a decimal point.
-                if (!(decimal.TryParse(sDFAValue, NumberStyles.Number, Thread.CurrentThread.CurrentCulture, out sValue)))
+                // The comma is read as a period under the invariant culture, so "1500,51" and
+                // "1500.51" give the same amount on every machine. NumberStyles.Number accepts a
+                // leading sign and a decimal point.
+                if (!(decimal.TryParse(sDFAValue.Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out sValue)))
                 {
                     moLogger.Ajouter(Logger.LOG_NIVEAU.ERREUR, "Une donnée MOA n'a pas pu être transformée en décimal.",
                                      string.Format("Valeur contenue dans le DFA : {0}, pour la zone {1}", sDFAValue, sFieldName));
                 }
                 else
                 {
-                    moEDIFlow.Append(CreateMOA_V2(sValue, sTypeField));
+                    // The amount is written rounded to whole units, half to even: 1500,50 gives 1500.
+                    moEDIFlow.Append(CreateMOA_V2(Math.Round(sValue, MidpointRounding.ToEven), sTypeField));
                     fields = 1;
                 }
             }

@@ -4,8 +4,6 @@ using System.Text;
 using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
 
-using Microsoft.VisualStudio.TestTools.UnitTesting;
-
 using BoiteOutils;
 
 namespace ComptaMetier.EDI
@@ -330,7 +328,7 @@ namespace ComptaMetier.EDI
             // A zero amount always gets the zero-base code, whatever the MOA type.
             if (iValue == 0)
             {
-                sResult = sResult.FillStringPlaceHolder("MOA_CODE", (Int32)CODE_TYPE_MOA.ZERO_BASE); // 62 : Zéro base
+                sResult = sResult.FillStringPlaceHolder("MOA_CODE", (Int32)MOAV2Val.SignificantZero); // 62 : Zéro base
             }
             else
             {
@@ -342,10 +340,10 @@ namespace ComptaMetier.EDI
                     case (Int32)TOTAL_TYPE_MOA.TOTAL_A_PAYER_HT : 
                     case (Int32)TOTAL_TYPE_MOA.TOTAL_HORS_PCT : 
                     case (Int32)TOTAL_TYPE_MOA.TOTAL_A_PAYER_HORS_PCT : 
-                        sResult = sResult.FillStringPlaceHolder("MOA_CODE", ((int)CODE_TYPE_MOA.CREDIT).ToString()); // 29 : Crédit
+                        sResult = sResult.FillStringPlaceHolder("MOA_CODE", ((int)MOAV2Val.Credit).ToString()); // 30 : Crédit
                         break;
                     default:
-                        sResult = sResult.FillStringPlaceHolder("MOA_CODE", ((int)CODE_TYPE_MOA.DEBIT).ToString()); // 30 : Débit
+                        sResult = sResult.FillStringPlaceHolder("MOA_CODE", ((int)MOAV2Val.Debit).ToString()); // 29 : Débit
                         break;
                 }
             }

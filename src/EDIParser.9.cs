@@ -1,9 +1,6 @@
-using BoiteOutils.Compilaction;
 using System;
 using System.Linq;
 using System.Text;
-using BoiteOutils.FichierParser;
-using BoiteOutils.Logger;
 using BoiteOutils;
 
 namespace ComptaMetier.EDI

@@ -30,6 +30,7 @@ namespace ComptaMetier.EDI
         public const string CONST_DFA_ATTRIBUTE_CODE = "codeZone";
         public const string CONST_DFA_ATTRIBUTE_VALUE = "valeur";
         public const string CONST_DFA_ATTRIBUTE_REPETITION = "indiceRepetition";
+        public const string CONST_DFA_ATTRIBUTE_CODE_MATCHING = "NOM";
         public const string CONST_STANDARD_MASK_DOUBLE = "0.00";
         public const string CONST_ATTRIBUTE_EXPORT_ZERO = "EXPORTZERO";
         public const string CONST_STANDARD_CCI_TYPE = "TBX";
@@ -217,7 +218,7 @@ namespace ComptaMetier.EDI
                 // The dictionary path is relative, so it is resolved from the process working
                 // directory, not from the location of the DFA file. One dictionary file exists per
                 // year, named after the year.
-                moCurrentDictionnary = XDocument.Load(@".\EDI\Dictionnaire\" + miYear.ToString() + "EDI.xml");
+                moCurrentDictionnary = XDocument.Load(Path.Combine(".", "EDI", "Dictionnaire", miYear.ToString() + "EDI.xml"));
             }
             catch (Exception ex)
             {

@@ -37,4 +37,27 @@ namespace ComptaMetier.EDI
 
     }
 
+    /// <summary>
+    /// Liste des types de montant MOA de la version 2 portés au crédit
+    /// </summary>
+    public enum TOTAL_TYPE_MOA
+    {
+        /// <summary>
+        /// Total à payer TVA comprise
+        /// </summary>
+        TOTAL_A_PAYER_TVA_COMPRISE = 517,
+        /// <summary>
+        /// Total à payer hors taxes
+        /// </summary>
+        TOTAL_A_PAYER_HT = 519,
+        /// <summary>
+        /// Total hors pourcentage
+        /// </summary>
+        TOTAL_HORS_PCT = 521,
+        /// <summary>
+        /// Total à payer hors pourcentage
+        /// </summary>
+        TOTAL_A_PAYER_HORS_PCT = 523
+    }
+
 }

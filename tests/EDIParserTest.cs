@@ -82,6 +82,7 @@ namespace ComptaMetier.EDI
             [TestMethod]
             public void FillStructWithData_AsExpected()
             {
+                _parser.msCurrentForm = "TEST";
                 var testClass = new TestClass();
                 var element = new XElement("TEST", new XAttribute("ARG1", "VAL2"));
                 // The zone is found by joining the prefix, the property name and the attribute's
@@ -96,6 +97,7 @@ namespace ComptaMetier.EDI
             [TestMethod]
             public void FillStructWithData_Trimmed()
             {
+                _parser.msCurrentForm = "TEST";
                 var testClass = new TestClass();
                 var element = new XElement("TEST", new XAttribute("ARG1", "VAL2"));
                 // The zone value is trimmed before it is assigned, so surrounding spaces never

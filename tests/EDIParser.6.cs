@@ -499,9 +499,9 @@ namespace ComptaMetier.EDI
                 loAddress.Address2 = "ad2";
                 loAddress.Town = "town";
                 loAddress.PostalCode = "12345";
-                // Address2 set without Address1 is moved into Address1, so no '0' marker appears
-                // and the line is not led by ':'.
-                Assert.AreEqual("ad2+town++12345", loAddress.ToString());
+                // Address2 set without Address1 is moved into Address1, where a line of four
+                // characters or fewer is padded with '0', and the line is not led by ':'.
+                Assert.AreEqual("ad20+town++12345", loAddress.ToString());
             }
 
             /// <summary>

@@ -33,13 +33,13 @@ namespace ComptaMetier.EDI
             #region Méthode d'initialisation (privées)
 
             /// <summary>
-            /// Runs once for the class. It requires Test.dfa and a dictionary for 2014 under
-            /// .\EDI\TestFiles, relative to the test run directory.
+            /// Runs once for the class. It requires Test.dfa under ./EDI/TestFiles and a dictionary
+            /// for 2014 under ./EDI/Dictionnaire, relative to the test run directory.
             /// </summary>
             [ClassInitialize]
             public static void Setup(TestContext context)
             {
-                _parser = new EDIParser(".\\EDI\\TestFiles\\Test.dfa", 2014);
+                _parser = new EDIParser("./EDI/TestFiles/Test.dfa", 2014);
             }
 
             [TestInitialize]
@@ -51,11 +51,11 @@ namespace ComptaMetier.EDI
                 _oDFADoc = _parser.moDFADocument;
                 _oDictionnaryDoc = _parser.moCurrentDictionnary;
                 // Le fichier temporaire de résultat doit obligatoirement être supprimé avant les tests (pose problème seulement s'il n'est pas supprimé lors de la méthode de test...)
-                if (File.Exists(".\\Result_tmp.edi"))
+                if (File.Exists("./Result_tmp.edi"))
                 {
                     // Deleted here as well because SaveEDIFile_AlreadyExists counts every .edi
                     // file in the directory, and a leftover file would make that count fail.
-                    File.Delete(".\\Result_tmp.edi");
+                    File.Delete("./Result_tmp.edi");
                 }
             }
 
@@ -67,6 +67,20 @@ namespace ComptaMetier.EDI
                 _parser.moEDIFlow = new StringBuilder(_msTempData);
                 _parser.moDFADocument = _oDFADoc;
                 _parser.moCurrentDictionnary = _oDictionnaryDoc;
+                // Removes the plain file that BlockHistoFolder puts where the history folder goes.
+                if (File.Exists(CONST_HISTO_FOLDER_NAME))
+                    File.Delete(CONST_HISTO_FOLDER_NAME);
+            }
+
+            /// <summary>
+            /// Puts a plain file named EDI_Histo where SaveEDIFile creates its history folder, so
+            /// that moving an existing output file there fails on every system.
+            /// </summary>
+            private static void BlockHistoFolder()
+            {
+                if (Directory.Exists(CONST_HISTO_FOLDER_NAME))
+                    Directory.Delete(CONST_HISTO_FOLDER_NAME, true);
+                File.Create(CONST_HISTO_FOLDER_NAME).Close();
             }
 
             [ClassCleanup]
@@ -99,7 +113,7 @@ namespace ComptaMetier.EDI
             [ExpectedException(typeof(ArgumentException))]
             public void Constructor_NotExistDFAPath()
             {
-                new EDIParser(".\\EDI\\TestFiles\\Test_INEXISTANT.dfa", 2014);
+                new EDIParser("./EDI/TestFiles/Test_INEXISTANT.dfa", 2014);
             }
 
             [TestMethod]
@@ -108,21 +122,21 @@ namespace ComptaMetier.EDI
             {
                 // The constructor is expected to reject a year that is too far ahead as well as a
                 // negative year.
-                new EDIParser(".\\EDI\\TestFiles\\Test.dfa", 2100);
+                new EDIParser("./EDI/TestFiles/Test.dfa", 2100);
             }
 
             [TestMethod]
             [ExpectedException(typeof(ArgumentException))]
             public void Constructor_NegativeYear()
             {
-                new EDIParser(".\\EDI\\TestFiles\\Test.dfa", -15);
+                new EDIParser("./EDI/TestFiles/Test.dfa", -15);
             }
 
             [TestMethod]
             [ExpectedException(typeof(FileLoadException))]
             public void Constructor_WrongDFA()
             {
-                new EDIParser(".\\EDI\\TestFiles\\WrongDFA.dfa", 2014);
+                new EDIParser("./EDI/TestFiles/WrongDFA.dfa", 2014);
             }
 
             [TestMethod]
@@ -131,15 +145,15 @@ namespace ComptaMetier.EDI
             {
                 // A valid DFA path with a year for which no dictionary exists must throw
                 // FileLoadException.
-                new EDIParser(".\\EDI\\TestFiles\\Test.dfa", 2012);
+                new EDIParser("./EDI/TestFiles/Test.dfa", 2012);
             }
 
             [TestMethod]
             public void Constructor_AsExpected()
             {
-                EDIParser parser = new EDIParser(".\\EDI\\TestFiles\\Test.dfa", 2014);
+                EDIParser parser = new EDIParser("./EDI/TestFiles/Test.dfa", 2014);
 
-                Assert.AreEqual(".\\EDI\\TestFiles\\Test.dfa", parser.msDFAPath);
+                Assert.AreEqual("./EDI/TestFiles/Test.dfa", parser.msDFAPath);
                 Assert.AreEqual(2014, parser.miYear);
 
                 Assert.IsNotNull(parser.moCurrentDictionnary);
@@ -154,7 +168,7 @@ namespace ComptaMetier.EDI
                 Assert.IsNotNull(parser.moFormOccurence);
 
                 // The logger writes into the directory of the DFA file.
-                Assert.AreEqual(".\\EDI\\TestFiles", parser.moLogger.FichierRepertoire);
+                Assert.AreEqual("./EDI/TestFiles", parser.moLogger.FichierRepertoire);
             }
 
             #endregion
@@ -167,7 +181,7 @@ namespace ComptaMetier.EDI
                 String sTemp = _parser.msDFAPath;
                 // The original path is put back at the end of the test. If the assertion fails,
                 // the path is not restored for later tests.
-                _parser.msDFAPath = ".\\EDI\\TestFiles\\WrongDFA.dfa";
+                _parser.msDFAPath = "./EDI/TestFiles/WrongDFA.dfa";
                 
                 Assert.IsFalse(_parser.LoadDFA());
 
@@ -179,19 +193,19 @@ namespace ComptaMetier.EDI
             {
                 // This checks loading a path containing a non-ASCII character. If a previous run
                 // failed before cleaning up, File.Copy throws because the copy already exists.
-                File.Copy(".\\EDI\\TestFiles\\Test.dfa", ".\\EDI\\TestFiles\\Testõ.dfa");
+                File.Copy("./EDI/TestFiles/Test.dfa", "./EDI/TestFiles/Testõ.dfa");
 
-                EDIParser parser = new EDIParser(".\\EDI\\TestFiles\\Testõ.dfa", 2014);
+                EDIParser parser = new EDIParser("./EDI/TestFiles/Testõ.dfa", 2014);
 
                 Assert.IsTrue(parser.LoadDFA());
 
-                File.Delete(".\\EDI\\TestFiles\\Testõ.dfa");
+                File.Delete("./EDI/TestFiles/Testõ.dfa");
             }
 
             [TestMethod]
             public void LoadDFA_AsExpected()
             {
-                EDIParser parser = new EDIParser(".\\EDI\\TestFiles\\Test.dfa", 2014);
+                EDIParser parser = new EDIParser("./EDI/TestFiles/Test.dfa", 2014);
 
                 Assert.IsTrue(parser.LoadDFA());
             }
@@ -216,7 +230,7 @@ namespace ComptaMetier.EDI
             [TestMethod]
             public void LoadDictionnary_AsExpected()
             {
-                EDIParser parser = new EDIParser(".\\EDI\\TestFiles\\Test.dfa", 2014);
+                EDIParser parser = new EDIParser("./EDI/TestFiles/Test.dfa", 2014);
 
                 Assert.IsTrue(parser.LoadDictionnary());
             }
@@ -236,34 +250,35 @@ namespace ComptaMetier.EDI
             [ExpectedException(typeof(ArgumentException))]
             public void SaveEDIFile_NoValidPath()
             {
-                _parser.SaveEDIFile(@"C:\NOTEXISTINGPATH\NOTANYMORENOW\STOPIT\DUMMY\DEV");
+                _parser.SaveEDIFile(@"/NOTEXISTINGPATH/NOTANYMORENOW/STOPIT/DUMMY/DEV");
             }
 
             [TestMethod]
             public void SaveEDIFile_AsExpected()
             {
-                _parser.SaveEDIFile(".\\Result_tmp.edi");
+                _parser.SaveEDIFile("./Result_tmp.edi");
 
-                Assert.IsTrue(File.Exists(".\\Result_tmp.edi"));
+                Assert.IsTrue(File.Exists("./Result_tmp.edi"));
 
-                File.Delete(".\\Result_tmp.edi");
+                File.Delete("./Result_tmp.edi");
             }
 
             [TestMethod]
             public void SaveEDIFile_LockedFile()
             {
-                // The target file is held open, so the save must fall back to the "_1" suffixed
-                // name and leave the locked file empty.
-                using (FileStream oStream = System.IO.File.Create(".\\Result_tmp2.edi"))
+                // The target file is held open and cannot be moved to the history folder, so the
+                // save must fall back to the "_1" suffixed name and leave the locked file empty.
+                BlockHistoFolder();
+                using (FileStream oStream = System.IO.File.Create("./Result_tmp2.edi"))
                 {
-                    _parser.SaveEDIFile(".\\Result_tmp2.edi");
+                    _parser.SaveEDIFile("./Result_tmp2.edi");
 
-                    Assert.IsTrue(File.Exists(".\\Result_tmp2.edi"));
-                    Assert.IsTrue(File.Exists(".\\Result_tmp2_1.edi"));
+                    Assert.IsTrue(File.Exists("./Result_tmp2.edi"));
+                    Assert.IsTrue(File.Exists("./Result_tmp2_1.edi"));
                     Assert.IsTrue(oStream.Length == 0);
                 }
-                File.Delete(".\\Result_tmp2.edi");
-                File.Delete(".\\Result_tmp2_1.edi");
+                File.Delete("./Result_tmp2.edi");
+                File.Delete("./Result_tmp2_1.edi");
             }
 
             [TestMethod]
@@ -272,23 +287,25 @@ namespace ComptaMetier.EDI
             {
                 try
                 {
-                    // Both the target and its "_1" fallback are held open, so the save is expected
-                    // to fail with an IOException. Cleanup happens in the catch block, after the
-                    // streams have been disposed.
-                    using (FileStream oStream = System.IO.File.Create(".\\Result_tmp2.edi"))
-                    using (FileStream oStreamBackup = System.IO.File.Create(".\\Result_tmp2_1.edi"))
+                    // Both the target and its "_1" fallback are held open, and the target cannot be
+                    // moved to the history folder, so the save is expected to fail with an
+                    // IOException. Cleanup happens in the catch block, after the streams have been
+                    // disposed.
+                    BlockHistoFolder();
+                    using (FileStream oStream = System.IO.File.Create("./Result_tmp2.edi"))
+                    using (FileStream oStreamBackup = System.IO.File.Create("./Result_tmp2_1.edi"))
                     {
-                        _parser.SaveEDIFile(".\\Result_tmp2.edi");
+                        _parser.SaveEDIFile("./Result_tmp2.edi");
 
-                        Assert.IsTrue(File.Exists(".\\Result_tmp2.edi"));
-                        Assert.IsTrue(File.Exists(".\\Result_tmp2_1.edi"));
+                        Assert.IsTrue(File.Exists("./Result_tmp2.edi"));
+                        Assert.IsTrue(File.Exists("./Result_tmp2_1.edi"));
                         Assert.IsTrue(oStream.Length == 0);
                     }
                 }
                 catch
                 {
-                    File.Delete(".\\Result_tmp2.edi");
-                    File.Delete(".\\Result_tmp2_1.edi");
+                    File.Delete("./Result_tmp2.edi");
+                    File.Delete("./Result_tmp2_1.edi");
                     throw;
                 }
             }
@@ -298,11 +315,11 @@ namespace ComptaMetier.EDI
             {
                 // An existing file must be overwritten rather than saved under a new name, so only
                 // one .edi file remains in the directory.
-                File.Create(".\\Result_tmp.edi").Close();
+                File.Create("./Result_tmp.edi").Close();
 
-                _parser.SaveEDIFile(".\\Result_tmp.edi");
+                _parser.SaveEDIFile("./Result_tmp.edi");
 
-                Assert.IsTrue(File.Exists(".\\Result_tmp.edi"));
+                Assert.IsTrue(File.Exists("./Result_tmp.edi"));
                 Assert.AreEqual(1, Directory.GetFiles(".", "*.edi").Length);
 
                 // Suppression des fichiers générés
@@ -316,16 +333,16 @@ namespace ComptaMetier.EDI
             [TestMethod]
             public void CreateEDIFromDFA_AsExpected()
             {
-                EDIParser parser = new EDIParser(".\\EDI\\TestFiles\\Test.dfa", 2014);
+                EDIParser parser = new EDIParser("./EDI/TestFiles/Test.dfa", 2014);
 
                 // The written file must equal the in-memory flow exactly.
-                parser.CreateEDIFromDFA(".\\EDI\\TestFiles\\Result_tmp.edi");
+                parser.CreateEDIFromDFA("./EDI/TestFiles/Result_tmp.edi");
 
-                Assert.IsTrue(System.IO.File.Exists(".\\EDI\\TestFiles\\Result_tmp.edi"));
-                Assert.IsFalse(String.IsNullOrWhiteSpace(System.IO.File.ReadAllText(".\\EDI\\TestFiles\\Result_tmp.edi")));
-                Assert.AreEqual(System.IO.File.ReadAllText(".\\EDI\\TestFiles\\Result_tmp.edi"), parser.moEDIFlow.ToString());
+                Assert.IsTrue(System.IO.File.Exists("./EDI/TestFiles/Result_tmp.edi"));
+                Assert.IsFalse(String.IsNullOrWhiteSpace(System.IO.File.ReadAllText("./EDI/TestFiles/Result_tmp.edi")));
+                Assert.AreEqual(System.IO.File.ReadAllText("./EDI/TestFiles/Result_tmp.edi"), parser.moEDIFlow.ToString());
 
-                System.IO.File.Delete(".\\EDI\\TestFiles\\Result_tmp.edi");
+                System.IO.File.Delete("./EDI/TestFiles/Result_tmp.edi");
             }
 
             #endregion

@@ -5,8 +5,6 @@ using System.Text;
 
 using System.Xml.Linq;
 
-using utils;
-
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 

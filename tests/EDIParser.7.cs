@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
 using System.Xml.Linq;
-using CommonBusinessRules;
-using CommonObjects;
-using InvoiceAdministration.InvoiceFormat;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 

@@ -131,7 +131,7 @@ namespace ComptaMetier.EDI
       [TestMethod]
       public void CreateFormHeader_NotBALANC()
       {
-        _parser.msClientID = "titi";
+        _parser.msClientID = "12345678900012";
         _parser.msNumAdherent = "7401";
         _parser.msClientName = "MR TOTO";
         _parser.msClientPostalCode = "01100";
@@ -142,17 +142,17 @@ namespace ComptaMetier.EDI
         var sHeader = _parser.CreateFormHeader("TOTO", "IDF", 1, out iSegmentNumber);
         var sbExpected = new StringBuilder();
         sbExpected.Append("UNH+00001+TOTO:D:00B:UN:FD" + _parser.miYear.ToString().Substring(2) + "01");
-        sbExpected.Append("'BGM+IDF:71:211+TOTO_titi_" + _parser.moTreatmentDate.ToString("yyyyMMdd") + "'");
+        sbExpected.Append("'BGM+IDF:71:211+TOTO_12345678900012_" + _parser.moTreatmentDate.ToString("yyyyMMdd") + "'");
         sbExpected.Append(_parser.CreateDTM(_parser.moTreatmentDate, DTMTypes.CompleteDate, "242", null));
         sbExpected.Append(_parser.CreateRFF(CONST_ENTREPRISE_NAME, "AUM"));
         sbExpected.Append(_parser.CreateRFF(_parser.msApplicationName + "::" + _parser.msApplicationVersion + ":" + _parser.msClientType, "AUN"));
         sbExpected.Append(_parser.CreateRFF(CONST_ENTREPRISE_EDI_NUMBER, "AUO"));
-        sbExpected.Append("NAD+DT+titi:100:107++MR TOTO+RUE DES CLOWNS:+VILLE DE CLOWN++01100");
-        sbExpected.Append("'RFF+AWR:TOTO_titi_" + _parser.moTreatmentDate.ToString("yyyyMMdd") + "'");
+        sbExpected.Append("NAD+DT+123456789:100:107++MR TOTO+RUE DES CLOWNS:+VILLE DE CLOWN++01100");
+        sbExpected.Append("'RFF+AWR:TOTO_12345678900012_" + _parser.moTreatmentDate.ToString("yyyyMMdd") + "'");
         sbExpected.Append(_parser.CreateRFF("BNC1", "ACD"));
-        sbExpected.Append("NAD+FR+titi:100:107++ATD_EDI_TDFC:Association:ASSOGEST:::3+12 Rue des Exemples:BP 00000+Exempleville++00000'");
-        sbExpected.Append("NAD+MS+titi:100:107++Association:ASSOGEST+12 Rue des Exemples:BP 00000+Exempleville++00000");
-        sbExpected.Append("'NAD+MR+3150502:100:268++ASSOGEST TRANSMIS+12 rue des EXEMPLES+EXEMPLEVILLE++00000");
+        sbExpected.Append("NAD+FR+12345678900012:100:107++ATD_EDI_TDFC:Association:ASSOGEST:::3+12 Rue des Exemples:BP 00000+Exempleville++00000'");
+        sbExpected.Append("NAD+MS+12345678900012:100:107++Association:ASSOGEST+12 Rue des Exemples:BP 00000+Exempleville++00000");
+        sbExpected.Append("'NAD+MR+3150502:100:268++ASSOGEST TRANSMIS+12 Rue des Exemples+Exempleville++00000");
         sbExpected.Append("'NAD+HP+32122458600024:100:107++OGA_EDI_TDFC:ASSOGEST::::3+12 Rue des Exemples:BP 00000+Exempleville++00000'");
         // The segment count returned through the out parameter must equal the number of apostrophe
         // terminators in the header text, so any segment added without its terminator breaks this
@@ -164,7 +164,7 @@ namespace ComptaMetier.EDI
       [TestMethod]
       public void CreateFormGroupHeaderAndAddToFlow_BALANC()
       {
-        _parser.msClientID = "titi";
+        _parser.msClientID = "12345678900012";
         _parser.msNumAdherent = "7401";
         _parser.msClientName = "MR TOTO";
         _parser.msClientPostalCode = "01100";
@@ -178,20 +178,20 @@ namespace ComptaMetier.EDI
         // and a trailing RFF plus three CCI/CAV pairs; the rest of the header matches the
         // non-BALANC case.
         sbExpected.Append("UNH+00001+BALANC:D:00B:UN:FD" + _parser.miYear.ToString().Substring(2) + "01");
-        sbExpected.Append("'BGM+IAA:71:211+BALANC_titi_" + _parser.moTreatmentDate.ToString("yyyyMMdd") + "++AB'");
+        sbExpected.Append("'BGM+IAA:71:211+BALANC_12345678900012_" + _parser.moTreatmentDate.ToString("yyyyMMdd") + "++AB'");
         sbExpected.Append(_parser.CreateDTM(_parser.moTreatmentDate, DTMTypes.CompleteDate, "242", null));
         sbExpected.Append(_parser.CreateRFF(CONST_ENTREPRISE_NAME, "AUM"));
         sbExpected.Append(_parser.CreateRFF(_parser.msApplicationName + "::" + _parser.msApplicationVersion + ":" + _parser.msClientType, "AUN"));
         sbExpected.Append(_parser.CreateRFF(CONST_ENTREPRISE_EDI_NUMBER, "AUO"));
         sbExpected.Append("CUX+7:EUR:5+7:EUR:7'");
-        sbExpected.Append("NAD+DT+titi:100:107++MR TOTO+RUE DES CLOWNS:+VILLE DE CLOWN++01100");
-        sbExpected.Append("'RFF+AWR:BALANC_titi_" + _parser.moTreatmentDate.ToString("yyyyMMdd") + "'");
+        sbExpected.Append("NAD+DT+123456789:100:107++MR TOTO+RUE DES CLOWNS:+VILLE DE CLOWN++01100");
+        sbExpected.Append("'RFF+AWR:BALANC_12345678900012_" + _parser.moTreatmentDate.ToString("yyyyMMdd") + "'");
         sbExpected.Append(_parser.CreateRFF("BNC1", "ACD"));
-        sbExpected.Append("NAD+FR+titi:100:107++ATD_EDI_TDFC:Association:ASSOGEST:::3+12 Rue des Exemples:BP 00000+Exempleville++00000'");
-        sbExpected.Append("NAD+MS+titi:100:107++Association:ASSOGEST+12 Rue des Exemples:BP 00000+Exempleville++00000");
-        sbExpected.Append("'NAD+MR+3150502:100:268++ASSOGEST TRANSMIS+12 rue des EXEMPLES+EXEMPLEVILLE++00000");
+        sbExpected.Append("NAD+FR+12345678900012:100:107++ATD_EDI_TDFC:Association:ASSOGEST:::3+12 Rue des Exemples:BP 00000+Exempleville++00000'");
+        sbExpected.Append("NAD+MS+12345678900012:100:107++Association:ASSOGEST+12 Rue des Exemples:BP 00000+Exempleville++00000");
+        sbExpected.Append("'NAD+MR+3150502:100:268++ASSOGEST TRANSMIS+12 Rue des Exemples+Exempleville++00000");
         sbExpected.Append("'NAD+HP+32122458600024:100:107++OGA_EDI_TDFC:ASSOGEST::::3+12 Rue des Exemples:BP 00000+Exempleville++00000'");
-        sbExpected.Append(_parser.CreateRFF("BALANC_titi_" + _parser.moTreatmentDate.ToString("yyyyMMdd"), "ACD"));
+        sbExpected.Append(_parser.CreateRFF("BALANC_12345678900012_" + _parser.moTreatmentDate.ToString("yyyyMMdd"), "ACD"));
         sbExpected.Append(_parser.CreateCCIAndCAV("SDB", "BRE", "AFC"));
         sbExpected.Append(_parser.CreateCCIAndCAV("MIG", "N2", "AFC"));
         sbExpected.Append(_parser.CreateCCIAndCAV("TMP", "5", "AFC"));
