@@ -285,9 +285,10 @@ namespace ComptaMetier.EDI
                                     {
                                         try
                                         {
-                                            // Picks the dictionary field whose type equals the
-                                            // code of the first zone in the repetition.
-                                            iNbElementsCreated += InsertDFAIntoEDI(new XElement("DFANADS", required2035NAD.Elements), required2035GroupedValues.Elements.FirstOrDefault(m => m.Attribute(CONST_DICO_CHAMP_TYPE).Value == required2035NAD.NadCode), sZonePrefix, required2035NAD.Indice, iGroupOccurs);
+                                            // Picks the dictionary field whose matching code
+                                            // appears in the code of the first zone in the
+                                            // repetition.
+                                            iNbElementsCreated += InsertDFAIntoEDI(new XElement("DFANADS", required2035NAD.Elements), required2035GroupedValues.Elements.FirstOrDefault(m => required2035NAD.NadCode.Contains(m.Attribute(CONST_DFA_ATTRIBUTE_CODE_MATCHING).Value)), sZonePrefix, required2035NAD.Indice, iGroupOccurs);
                                         }
                                         catch (Exception excep)
                                         {

@@ -399,6 +399,50 @@ namespace ComptaMetier.EDI
         Assert.IsTrue(_parser.Create2035FormAndAddToFlow(x2035, false) >= 1);
         Assert.IsNotNull(_parser.moEDIFlow.ToString());
       }
+
+      /// <summary>
+      /// Teste la methode Create2035FormAndAddToFlow pour un groupe répétitif fait d'un seul champ
+      /// NAD : un SEQ/IND/NAD par répétition, avec les valeurs de cette répétition
+      /// </summary>
+      [TestMethod]
+      public void Create2035FormAndAddToFlow_WithNADGroup()
+      {
+        var x2035 = new XElement("FEUILLE"
+                                 , new XAttribute("NOM", "2035B")
+                                 , new XAttribute(CONST_DICO_FEUILLE_ATTRIBUTE_NOM_DFA, "2035B")
+                                 , new XElement("CHAMP"
+                                                , new XAttribute("NOM", "AA")
+                                                , new XAttribute(CONST_DICO_CHAMP_TYPE, TYPE_NAD)
+                                                , new XAttribute(CONST_DICO_CHAMP_GRP_REPET, "N")
+                                                , new XElement("NAD_ID", new XAttribute("IDVALUE", "AA1"))
+                                                , new XElement("NAD_RECIPIENT", new XAttribute("RECIPIENTNAME", "AA4"))
+                                                , new XElement("NAD_ADDRESS", new XAttribute("ADDRESS1", "AA7"), new XAttribute("TOWN", "AA9")))
+          );
+        // Zones <prefix>AA1, AA4, AA7 and AA9 under indiceRepetition 1 and 2.
+        string[] asSuffixes = { "AA1", "AA4", "AA7", "AA9" };
+        string[,] asValues = { { "111", "DUPONT", "1 rue des Lilas", "Paris" }, { "222", "MARTIN", "2 rue des Roses", "Lyon" } };
+        var oForm = new XElement("formulaire", new XAttribute("idFormulaire", "2035B"));
+        for (int i = 0; i < 2; i++)
+          for (int j = 0; j < asSuffixes.Length; j++)
+            oForm.Add(new XElement(CONST_DFA_ZONE, new XAttribute(CONST_DFA_ATTRIBUTE_CODE, "2035B" + asSuffixes[j]), new XAttribute(CONST_DFA_ATTRIBUTE_VALUE, asValues[i, j]), new XAttribute(CONST_DFA_ATTRIBUTE_REPETITION, i + 1)));
+        _parser.moDFADocument = new XDocument(new XElement("dfa", new XElement(CONST_DFA_FILES_NODE_NAME, oForm)));
+        _parser.moEDIFlow = new StringBuilder();
+        _parser.miCurrentSequence = 1;
+        _parser.Create2035FormAndAddToFlow(x2035, false);
+        var sActual = _parser.moEDIFlow.ToString();
+
+        // The expected flow: SEQ/IND with the repetition index, then the NAD of that repetition.
+        _parser.moEDIFlow = new StringBuilder();
+        _parser.miCurrentSequence = 1;
+        for (int i = 0; i < 2; i++)
+        {
+          _parser.CreateSEQAndIND("AA", TYPE_NAD, i + 1, 0);
+          _parser.moEDIFlow.Append(_parser.CreateNAD(new NAD_ID { IDValue = asValues[i, 0], IDType = CONST_STANDARD_FIELD_TYPE, IDTypeCode = "100" },
+                                                     new NAD_RECIPIENT { RecipientName = asValues[i, 1] },
+                                                     new NAD_ADDRESS { Address1 = asValues[i, 2], Town = asValues[i, 3] }));
+        }
+        Assert.AreEqual(_parser.moEDIFlow.ToString(), sActual);
+      }
       #endregion
 
       #region balance

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.IO;
 
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -341,6 +342,18 @@ namespace ComptaMetier.EDI
                 Assert.IsTrue(System.IO.File.Exists("./EDI/TestFiles/Result_tmp.edi"));
                 Assert.IsFalse(String.IsNullOrWhiteSpace(System.IO.File.ReadAllText("./EDI/TestFiles/Result_tmp.edi")));
                 Assert.AreEqual(System.IO.File.ReadAllText("./EDI/TestFiles/Result_tmp.edi"), parser.moEDIFlow.ToString());
+
+                // The file begins with the UNA/UNB header, holds one UNG…UNE message per message
+                // group of the dictionary, with the segments of Test.dfa's forms, and ends with UNZ.
+                String sEDI = System.IO.File.ReadAllText("./EDI/TestFiles/Result_tmp.edi");
+                StringAssert.StartsWith(sEDI, CONST_STANDARD_UNA_HEADER + "'UNB+UNOL:3+12345678900012:5:I+3150502:146+");
+                var lsGroupNames = parser.moCurrentDictionnary.Descendants("FEUILLE").Select(m => m.Attribute(CONST_DICO_FEUILLE_GROUP_NAME_ATTRIBUTE).Value).Distinct().ToList();
+                Assert.AreEqual(lsGroupNames.Count, Regex.Matches(sEDI, @"'UNG\+.*?'UNE\+").Count);
+                lsGroupNames.ForEach(sGroupName => StringAssert.Contains(sEDI, "'UNG+" + sGroupName + "+"));
+                StringAssert.Contains(sEDI, parser.CreateFTX("Medecin generaliste"));
+                parser.msCurrentForm = "2035SUITE";
+                StringAssert.Contains(sEDI, parser.CreateIND("BA", TYPE_FTX, 2, 0) + parser.CreateFTX("Vehicule"));
+                StringAssert.Matches(sEDI, new Regex(@"'UNZ\+2\+\d{10}'$"));
 
                 System.IO.File.Delete("./EDI/TestFiles/Result_tmp.edi");
             }
