@@ -142,7 +142,7 @@ namespace ComptaMetier.EDI
         /// <param name="iGroupID"></param>
         void CreateMessageGroupFooterAndAddToFlow(int iNbMessages, int iGroupID)
         {
-            moEDIFlow.Append(DEFINITION_UNE_FIELD.FillStringPlaceHolder("NB_MESSAGES", iGroupID).FillStringPlaceHolder("GROUP_ID_UNG", iNbMessages));
+            moEDIFlow.Append(DEFINITION_UNE_FIELD.FillStringPlaceHolder("NB_MESSAGES", iNbMessages).FillStringPlaceHolder("GROUP_ID_UNG", iGroupID));
         }
         /// <summary>
         /// Crée le header d'un message, regroupant plusieurs groupes EDI, via l'application et le dictionnaire fournis
@@ -219,8 +219,9 @@ namespace ComptaMetier.EDI
             string sZonePrefix = o2035FormDefinition.Attribute(CONST_DICO_FEUILLE_ATTRIBUTE_NOM_DFA).Value;
 
             // If the DFA has no files node, FirstOrDefault returns null and this line throws. Any
-            // element that has attributes must carry idFormulaire, or the filter throws.
-            foreach (XElement o2035FormSubPartInfos in moDFADocument.Root.Elements().FirstOrDefault(m => m.Name.LocalName == CONST_DFA_FILES_NODE_NAME).Elements().Where(m => m.HasAttributes && m.Attribute("idFormulaire").Value == sDFAFormName))
+            // element that has attributes must carry idFormulaire, or the filter throws. A form
+            // missing from the DFA gives one null entry, so the warning below is logged.
+            foreach (XElement o2035FormSubPartInfos in moDFADocument.Root.Elements().FirstOrDefault(m => m.Name.LocalName == CONST_DFA_FILES_NODE_NAME).Elements().Where(m => m.HasAttributes && m.Attribute("idFormulaire").Value == sDFAFormName).DefaultIfEmpty())
             {
                 if (o2035FormSubPartInfos == null)
                 {
@@ -427,10 +428,11 @@ namespace ComptaMetier.EDI
 
                 foreach (XElement oDFA in oDFArefsMOAToParse)
                 {
-                    // The "T" suffix and the zone prefix are stripped to get the code passed to
-                    // ParseMOA_V2. For example, "BALCA1T" with prefix "BAL" gives "CA1". Replace
-                    // removes every "T" and every occurrence of the prefix, not just the ends.
-                    iNbEDISegmentsAdded += ParseMOA_V2(oDFA.Attribute(CONST_DFA_ATTRIBUTE_CODE).Value.Replace("T", string.Empty).Replace(sPrefixeZoneDFA, string.Empty), oDFA.Attribute(CONST_DFA_ATTRIBUTE_VALUE).Value);
+                    // The "T" suffix and the leading zone prefix are stripped to get the code
+                    // passed to ParseMOA_V2. For example, "BAL520T" with prefix "BAL" gives "520".
+                    string sCode = oDFA.Attribute(CONST_DFA_ATTRIBUTE_CODE).Value;
+                    sCode = sCode.Substring(0, sCode.Length - 1);
+                    iNbEDISegmentsAdded += ParseMOA_V2(sCode.StartsWith(sPrefixeZoneDFA, StringComparison.Ordinal) ? sCode.Substring(sPrefixeZoneDFA.Length) : sCode, oDFA.Attribute(CONST_DFA_ATTRIBUTE_VALUE).Value);
 
                 }
             }

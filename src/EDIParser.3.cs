@@ -96,10 +96,10 @@ namespace ComptaMetier.EDI
                         moEDIFlow.Append(CreateLIN());
                         foreach (var MOANode in groupedInfo.Elements.Where(m => lsDFACPTMOAZoneNames.Any(s => m.Attribute(CONST_DFA_ATTRIBUTE_CODE).Value.EndsWith(s))))
                         {
-                            // The prefix is stripped so that only the numeric MOA code is left for
-                            // ParseMOA_V2. Replace removes every occurrence of the prefix, not
-                            // just the leading one.
-                            iProcessedFields += ParseMOA_V2(MOANode.Attribute(CONST_DFA_ATTRIBUTE_CODE).Value.Replace(sPrefixeZoneDFA, string.Empty), MOANode.Attribute(CONST_DFA_ATTRIBUTE_VALUE).Value);
+                            // The leading prefix is stripped so that only the numeric MOA code is
+                            // left for ParseMOA_V2.
+                            string sCode = MOANode.Attribute(CONST_DFA_ATTRIBUTE_CODE).Value;
+                            iProcessedFields += ParseMOA_V2(sCode.StartsWith(sPrefixeZoneDFA, StringComparison.Ordinal) ? sCode.Substring(sPrefixeZoneDFA.Length) : sCode, MOANode.Attribute(CONST_DFA_ATTRIBUTE_VALUE).Value);
                         }
 
                         EDIParser.CPT oCPT = new CPT();
@@ -625,11 +625,9 @@ namespace ComptaMetier.EDI
                                 DateTime sDateStart = DateTime.MinValue;
                                 DateTime sDateEnd = DateTime.MinValue;
                                 // A period value must hold two 10-character dates back to back, so
-                                // it needs at least 20 characters. A shorter string makes
-                                // Substring throw ArgumentOutOfRangeException instead of reaching
-                                // the warning. Only when both halves parse is a DTM written with
-                                // an end date.
-                                if (!(DateTime.TryParse(sValue.Substring(0, 10), out sDateStart) && DateTime.TryParse(sValue.Substring(10, 10), out sDateEnd)))
+                                // a string shorter than 20 characters only logs the warning. Only
+                                // when both halves parse is a DTM written with an end date.
+                                if (sValue.Length < 20 || !(DateTime.TryParse(sValue.Substring(0, 10), out sDateStart) && DateTime.TryParse(sValue.Substring(10, 10), out sDateEnd)))
                                 {
                                     moLogger.AjouterWarning("Impossible de récupérer les dates de la période.", "EDIParser.CreateNonNADField() : Impossible d'extraire les deux dates de " + sValue);
                                 }

@@ -333,17 +333,17 @@ namespace ComptaMetier.EDI
             else
             {
                 // Only the four listed total types are marked as credit. Every other type with a
-                // non-zero amount is marked as debit.
+                // non-zero amount is marked as debit. A negative amount takes the opposite code.
                 switch (iMOAType)
                 {
                     case (Int32)TOTAL_TYPE_MOA.TOTAL_A_PAYER_TVA_COMPRISE : 
                     case (Int32)TOTAL_TYPE_MOA.TOTAL_A_PAYER_HT : 
                     case (Int32)TOTAL_TYPE_MOA.TOTAL_HORS_PCT : 
                     case (Int32)TOTAL_TYPE_MOA.TOTAL_A_PAYER_HORS_PCT : 
-                        sResult = sResult.FillStringPlaceHolder("MOA_CODE", ((int)MOAV2Val.Credit).ToString()); // 30 : Crédit
+                        sResult = sResult.FillStringPlaceHolder("MOA_CODE", ((int)(iValue > 0 ? MOAV2Val.Credit : MOAV2Val.Debit)).ToString()); // 30 : Crédit, 29 si négatif
                         break;
                     default:
-                        sResult = sResult.FillStringPlaceHolder("MOA_CODE", ((int)MOAV2Val.Debit).ToString()); // 29 : Débit
+                        sResult = sResult.FillStringPlaceHolder("MOA_CODE", ((int)(iValue > 0 ? MOAV2Val.Debit : MOAV2Val.Credit)).ToString()); // 29 : Débit, 30 si négatif
                         break;
                 }
             }

@@ -178,9 +178,8 @@ namespace ComptaMetier.EDI
             moLogger = new Logger(Logger.LOG_FORMAT.TEXT, Path.GetDirectoryName(sDFAPath), Path.GetFileNameWithoutExtension(msDFAPath) + "-log.txt", false);
             moTreatmentDate = DateTime.Now;
             moFormOccurence = new Dictionary<string, int>();
-            // The parameters file is looked up in the DFA folder for the partner number. The
-            // revision in the header, however, is read with the bare file name, so it may resolve
-            // elsewhere.
+            // The parameters file is looked up in the DFA folder for the partner number and the
+            // revision in the header.
             _ediParamsFilePath = Path.Combine(Path.GetDirectoryName(msDFAPath), CONST_INI_PARAMS_FILE);
 
             if (!LoadDFA())
@@ -201,6 +200,8 @@ namespace ComptaMetier.EDI
         {
             // The header is read again here even though the constructor already read it.
             RetrieveInformationsFromDFAHeader();
+            // A previous call's interchange is dropped, so each file holds a single one.
+            moEDIFlow.Clear();
             // Order matters: the header, body and footer all append to the same buffer, and it is
             // only written once everything is built.
             CreateGeneralHeaderAndAddToFlow();
@@ -338,7 +339,7 @@ namespace ComptaMetier.EDI
                 // gestion des locks file en réseau ...
                 try
                 {
-                    File.WriteAllText(sPathToSave.Replace(".edi", "_1.edi"), moEDIFlow.ToString());
+                    File.WriteAllText(Path.Combine(Path.GetDirectoryName(sPathToSave), Path.GetFileNameWithoutExtension(sPathToSave) + "_1.edi"), moEDIFlow.ToString());
                 }
                 catch (Exception ex)
                 {
@@ -379,7 +380,7 @@ namespace ComptaMetier.EDI
             moEDIFlow.Append(CONST_STANDARD_UNA_HEADER);
             // The revision defaults to 01 and is appended right after the two-digit year at the
             // end of the UNB segment.
-            string sRevision = Ini.Lit(CONST_INI_SECTION_EDI, CONST_INI_SECTION_EDI_KEY_REVISION, CONST_INI_PARAMS_FILE, "01");
+            string sRevision = Ini.Lit(CONST_INI_SECTION_EDI, CONST_INI_SECTION_EDI_KEY_REVISION, _ediParamsFilePath, "01");
             string sPartenaryNumber = Ini.Lit(CONST_INI_SECTION_AGA, CONST_INI_SECTION_AGA_KEY_EDI_PARTNER_NUMBER, _ediParamsFilePath);
             // The template starts with a segment terminator because the UNA service header before
             // it ends without one.
@@ -419,9 +420,6 @@ namespace ComptaMetier.EDI
 
                 foreach (var group in groups.OrderBy(m => m.GroupeName)) // Regroupement par ordre alphabétique suivant le nom du message
                 {
-                    // iFormCount is incremented before the skip check, so a skipped CVA group
-                    // still advances the form number used by the next group of the same message.
-                    iFormCount += 1;
                     bFirst = false;
                     #region CVA Management
                     if (group.BGMName == "CVA")
@@ -434,6 +432,10 @@ namespace ComptaMetier.EDI
                             continue;
                     }
                     #endregion
+
+                    // iFormCount is incremented after the skip check, so a skipped CVA group
+                    // leaves no gap in the form numbers of its message.
+                    iFormCount += 1;
 
                     if (group.Elements.Count > 0)
                     {
@@ -456,12 +458,12 @@ namespace ComptaMetier.EDI
                         else if (!sCurrentGroup.Equals(group.GroupeName, StringComparison.InvariantCultureIgnoreCase))
                         {
                             // Set to 1 rather than 0 because the increment for this group has
-                            // already happened at the top of the loop.
+                            // already happened above.
                             iFormCount = 1;// On repart à zéro pour les formulaires d'un même message
 
                             // The footer of the previous message is written before the header of
                             // the new one, using the occurrence count of the group being closed.
-                            CreateMessageGroupFooterAndAddToFlow(iMessageOccurence, moGroupOccurrenceCount[sCurrentGroup]);
+                            CreateMessageGroupFooterAndAddToFlow(moGroupOccurrenceCount[sCurrentGroup], iMessageOccurence);
                             iMessageOccurence += 1;
 
                             sCurrentGroup = group.GroupeName;
@@ -507,7 +509,7 @@ namespace ComptaMetier.EDI
 
                 // Closes the last open message. If every group was skipped, sCurrentGroup is still
                 // null and this indexer throws.
-                CreateMessageGroupFooterAndAddToFlow(iMessageOccurence, moGroupOccurrenceCount[sCurrentGroup]);
+                CreateMessageGroupFooterAndAddToFlow(moGroupOccurrenceCount[sCurrentGroup], iMessageOccurence);
                 #endregion
             }
             else

@@ -367,6 +367,28 @@ namespace ComptaMetier.EDI
             }
 
             [TestMethod]
+            public void CreateNonNADField_DTMPeriodTooShort()
+            {
+                _parser.msCurrentForm = "TEST";
+                _parser.moEDIFlow = new StringBuilder();
+
+                XElement DFANode = new XElement(CONST_DFA_ZONE);
+                DFANode.Add(new XAttribute(CONST_DFA_ATTRIBUTE_CODE, "TESTAA"));
+                DFANode.Add(new XAttribute(CONST_DFA_ATTRIBUTE_VALUE, "2014-01-01"));
+
+                XElement champNode = new XElement("CHAMP");
+                champNode.Add(new XAttribute("NOM", "AA"), new XAttribute(CONST_DICO_CHAMP_TYPE, TYPE_DTM), new XAttribute("FORMAT_TYPE", DTMTypes.Period.ToString()));
+
+                //Act
+                int result = _parser.CreateNonNADField(champNode, TYPE_DTM, DFANode);
+
+                //Assert
+                // A period holding one date only is logged and writes nothing.
+                Assert.AreEqual(0, result);
+                Assert.AreEqual(string.Empty, _parser.moEDIFlow.ToString());
+            }
+
+            [TestMethod]
             public void CreateNonNADField_DTMNoFormatType()
             {
                 _parser.msCurrentForm = "TEST";

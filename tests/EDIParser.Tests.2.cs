@@ -106,6 +106,14 @@ namespace ComptaMetier.EDI
       }
 
       [TestMethod]
+      public void CreateMessageGroupFooterAndAddToFlow_AsExpected()
+      {
+        // Three messages in the group opened by UNG reference 1.
+        _parser.CreateMessageGroupFooterAndAddToFlow(3, 1);
+        Assert.AreEqual("UNE+3+1'", _parser.moEDIFlow.ToString());
+      }
+
+      [TestMethod]
       [ExpectedException(typeof(ArgumentNullException))]
       public void CreateFormGroupHeaderAndAddToFlow_NoGroupName()
       {
@@ -536,6 +544,17 @@ namespace ComptaMetier.EDI
         // 30, so the sequence counter is not used directly as the MOA qualifier.
         Assert.AreEqual("EQN+99:11'" + "MOA+520:15000:EUR:5:29'" + "MOA+521:15000:EUR:5:30'",
                         _parser.moEDIFlow.ToString());
+
+        // A zone prefix holding a "T", such as "TVA", is stripped from the start only.
+        _parser.moEDIFlow.Clear();
+        dfaInfos = new XElement("formulaire",
+          new XElement(CONST_DFA_ZONE,
+            new XAttribute(CONST_DFA_ATTRIBUTE_CODE, "TVA520T"),
+            new XAttribute(CONST_DFA_ATTRIBUTE_VALUE, "15000")
+            )
+          );
+        Assert.AreEqual(2, _parser.CreateEQNValues(dfaInfos, masterElement, "TVA"));
+        Assert.AreEqual("EQN+99:11'" + "MOA+520:15000:EUR:5:29'", _parser.moEDIFlow.ToString());
       }
 
       /// <summary>

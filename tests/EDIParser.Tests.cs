@@ -87,8 +87,8 @@ namespace ComptaMetier.EDI
             [ClassCleanup]
             public static void TearDown()
             {
-                // Removes the log files that the parser writes during the tests.
-                String[] lFiles = Directory.GetFiles(".", "*-log.txt");
+                // Removes the log files that the parser writes beside the test DFA files.
+                String[] lFiles = Directory.GetFiles(Path.Combine(".", "EDI", "TestFiles"), "*-log.txt");
 
                 if (lFiles != null && lFiles.Length > 0)
                 {

@@ -437,8 +437,8 @@ namespace ComptaMetier.EDI
             }
 
             /// <summary>
-            /// Negative input gives the same segment as its absolute value; for type 517 the
-            /// qualifier stays 30 here.
+            /// Negative input is written as its absolute value and takes the opposite qualifier:
+            /// 29 for type 517, 30 for type 520.
             /// </summary>
             [TestMethod]
             public void CreateMOA_V2_NegativeValue()
@@ -447,7 +447,8 @@ namespace ComptaMetier.EDI
                 var sResult = _parser.CreateMOA_V2(-100, 517);
 
                 //Assert
-                Assert.AreEqual("MOA+517:100:EUR:5:30'", sResult);
+                Assert.AreEqual("MOA+517:100:EUR:5:29'", sResult);
+                Assert.AreEqual("MOA+520:100:EUR:5:30'", _parser.CreateMOA_V2(-100, 520));
             }
 
             /// <summary>
@@ -585,7 +586,7 @@ namespace ComptaMetier.EDI
             }
 
             /// <summary>
-            /// Negative input is written as its absolute value, 1500.
+            /// Negative input is written as its absolute value, 1500, with the debit qualifier.
             /// </summary>
             [TestMethod]
             public void ParseMOA_V2_NegativeValue()
@@ -595,7 +596,7 @@ namespace ComptaMetier.EDI
 
                 //Assert
                 Assert.AreEqual(1, sResult);
-                Assert.AreEqual(_parser.CreateMOA_V2(1500, 517), _parser.moEDIFlow.ToString());
+                Assert.AreEqual("MOA+517:1500:EUR:5:29'", _parser.moEDIFlow.ToString());
             }
 
             #endregion ParseMOA Tests
