@@ -233,14 +233,14 @@ namespace ComptaMetier.EDI
                 //On va chercher le nœud du DFA correspondant à cette zone
                 if (oDFANode != null | isDynamic)
                 {
-                    bool sIsExportZero = false;
+                    bool bIsExportZero = false;
                     //Si jamais l'élément du dictionnaire précise si la donnée EDIFACT doit être exportée si elle vaut zéro.
                     if (oChampElement.Attribute(CONST_ATTRIBUTE_EXPORT_ZERO) != null)
                     {
-                        sIsExportZero = oChampElement.Attribute(CONST_ATTRIBUTE_EXPORT_ZERO).Value == "1";
+                        bIsExportZero = oChampElement.Attribute(CONST_ATTRIBUTE_EXPORT_ZERO).Value == "1";
                     }
                     //Si l'on ne doit pas exporter de donnée vide et que même si la donnée est vide dans le DFA alors on n'enregistre rien
-                    if (!sIsExportZero && !isDynamic)
+                    if (!bIsExportZero && !isDynamic)
                     {
                         string sValue = oDFANode.Attribute(CONST_DFA_ATTRIBUTE_VALUE).Value;
                         if (sValue == "0" || string.IsNullOrWhiteSpace(sValue))
@@ -278,9 +278,9 @@ namespace ComptaMetier.EDI
                 return 0;
             }
             int fields = 0;
-            int sTypeField;
+            int iTypeField;
             //On essaye d'obtenir une valeur qui correspond au type de champ MOA
-            if (!int.TryParse(sFieldName, out sTypeField))
+            if (!int.TryParse(sFieldName, out iTypeField))
             {
                 // A code that is not numeric is only logged, and nothing is written for it.
                 moLogger.Ajouter(Logger.LOG_NIVEAU.ERREUR, "Une donnée MOA V2 n'est peut-être pas correcte.", string.Format("Impossible de savoir le code MOA pour le champ : {0}.", sFieldName));
@@ -288,11 +288,11 @@ namespace ComptaMetier.EDI
             else
             {
                 //On va essayer de convertir la valeur du DFA en décimal, avec ',' ou '.' comme séparateur décimal.
-                decimal sValue;
+                decimal dValue;
                 // The comma is read as a period under the invariant culture, so "1500,51" and
                 // "1500.51" give the same amount on every machine. NumberStyles.Number accepts a
                 // leading sign and a decimal point.
-                if (!(decimal.TryParse(sDFAValue.Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out sValue)))
+                if (!(decimal.TryParse(sDFAValue.Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out dValue)))
                 {
                     moLogger.Ajouter(Logger.LOG_NIVEAU.ERREUR, "Une donnée MOA n'a pas pu être transformée en décimal.",
                                      string.Format("Valeur contenue dans le DFA : {0}, pour la zone {1}", sDFAValue, sFieldName));
@@ -300,7 +300,7 @@ namespace ComptaMetier.EDI
                 else
                 {
                     // The amount is written rounded to whole units, half to even: 1500,50 gives 1500.
-                    moEDIFlow.Append(CreateMOA_V2(Math.Round(sValue, MidpointRounding.ToEven), sTypeField));
+                    moEDIFlow.Append(CreateMOA_V2(Math.Round(dValue, MidpointRounding.ToEven), iTypeField));
                     fields = 1;
                 }
             }
@@ -369,7 +369,7 @@ namespace ComptaMetier.EDI
             //On crée les structures de données correspondantes.
             EDIParser.NAD_ADDRESS oMyNadAdress = new NAD_ADDRESS();
             EDIParser.NAD_ID oMyNADID = new NAD_ID();
-            EDIParser.NAD_RECIPIENT oMyNadRecipien = new NAD_RECIPIENT();
+            EDIParser.NAD_RECIPIENT oMyNadRecipient = new NAD_RECIPIENT();
             EDIParser.NAD_COM oMyNadCom = new NAD_COM();
 
             //Si les balises dans notre dictionnaire existent.
@@ -407,11 +407,11 @@ namespace ComptaMetier.EDI
             if (oNADRECIPIENT != null && oNADRECIPIENT.HasAttributes)
             {
                 iProcessedFields = 1;
-                FillStructWithData(oNADRECIPIENT, oMyNadRecipien, oDFANodes, sPrefixeDFAFields);
+                FillStructWithData(oNADRECIPIENT, oMyNadRecipient, oDFANodes, sPrefixeDFAFields);
             }
             else
             {
-                oMyNadRecipien = null;            
+                oMyNadRecipient = null;            
             }
             if (oNADCOM != null && oNADCOM.HasAttributes)
             {
@@ -437,7 +437,7 @@ namespace ComptaMetier.EDI
             }
             
             // The NAD segment is appended even when every part is null.
-            moEDIFlow.Append(CreateNAD(oMyNADID, oMyNadRecipien, oMyNadAdress, oMyNadCom, CONST_STANDARD_FIELD_TYPE));
+            moEDIFlow.Append(CreateNAD(oMyNADID, oMyNadRecipient, oMyNadAdress, oMyNadCom, CONST_STANDARD_FIELD_TYPE));
             return iProcessedFields;
 
         }
@@ -540,10 +540,10 @@ namespace ComptaMetier.EDI
                         iProcessedFields = 1;
                         break;
                     case TYPE_PCD:
-                        double sPCDData;
+                        double dPCDData;
                         // double.TryParse uses the current culture, so decimal separators follow
                         // the machine settings.
-                        if (!(double.TryParse(sValue, out sPCDData)))
+                        if (!(double.TryParse(sValue, out dPCDData)))
                         {
                             moLogger.Ajouter(Logger.LOG_NIVEAU.ERREUR, "Une donnée PCD n'a pas pu être transformée en double.",
                                              string.Format("Valeur contenue dans le DFA : {0}, pour la zone {1}", sValue, sFieldName));
@@ -552,18 +552,18 @@ namespace ComptaMetier.EDI
                         else
                         {
                             iProcessedFields = 1;
-                            moEDIFlow.Append(CreatePCD(sPCDData));
+                            moEDIFlow.Append(CreatePCD(dPCDData));
                         }
                         break;
                     case TYPE_MOA:
-                        int sMOAData;
+                        int iMOAData;
                         // Integer parsing is tried first so whole amounts skip the double round
                         // trip. Only text that is not an integer falls back to double parsing and
                         // rounding.
-                        if (!(int.TryParse(sValue, out sMOAData)))
+                        if (!(int.TryParse(sValue, out iMOAData)))
                         {
-                            double sDMOAData;
-                            if (!(double.TryParse(sValue, out sDMOAData)))
+                            double dMOAData;
+                            if (!(double.TryParse(sValue, out dMOAData)))
                             {
                                 moLogger.Ajouter(Logger.LOG_NIVEAU.ERREUR, "Une donnée MOA n'a pas pu être transformée en entier.",
                                                  string.Format("Valeur contenue dans le DFA : {0}, pour la zone {1}", sValue, sFieldName));
@@ -575,15 +575,15 @@ namespace ComptaMetier.EDI
                                 // so 12.5 becomes 12 and 13.5 becomes 14. Any fractional part is
                                 // lost from the MOA, and a value outside the int range throws
                                 // OverflowException here instead of being logged.
-                                sMOAData = Convert.ToInt32(sDMOAData);
-                                moEDIFlow.Append(CreateMOA(sMOAData));
+                                iMOAData = Convert.ToInt32(dMOAData);
+                                moEDIFlow.Append(CreateMOA(iMOAData));
                                 iProcessedFields = 1;
                             }
                         }
                         else
                         {
                             iProcessedFields = 1;
-                            moEDIFlow.Append(CreateMOA(sMOAData));
+                            moEDIFlow.Append(CreateMOA(iMOAData));
                         }
                         break;
                     case TYPE_DTM:
@@ -597,66 +597,66 @@ namespace ComptaMetier.EDI
                             sDTMFormatTypeString = oChampElement.Attribute("FORMAT_TYPE").Value;
                         }
 
-                        DTMTypes sDTMFormatType;
+                        DTMTypes eDTMFormatType;
                         // An unknown FORMAT_TYPE silently falls back to a complete date instead of
                         // failing.
-                        if (!Enum.TryParse(sDTMFormatTypeString, out sDTMFormatType))
+                        if (!Enum.TryParse(sDTMFormatTypeString, out eDTMFormatType))
                         {
-                            sDTMFormatType = DTMTypes.CompleteDate;
+                            eDTMFormatType = DTMTypes.CompleteDate;
                         }
 
-                        DateTime? sData = null;
-                        DateTime? sDataEnd = null;
-                        switch (sDTMFormatType)
+                        DateTime? oData = null;
+                        DateTime? oDataEnd = null;
+                        switch (eDTMFormatType)
                         {
                             case DTMTypes.Year:
                                 // The value must be a bare year. Convert.ToInt32 throws
                                 // FormatException on text that is not numeric, so this path is not
                                 // logged like the others.
-                                sData = new DateTime(Convert.ToInt32(sValue), 1, 1);
+                                oData = new DateTime(Convert.ToInt32(sValue), 1, 1);
                                 break;
                             case DTMTypes.Month:
                                 // Only the month comes from the DFA and the year is always the
                                 // current one. A month outside 1 to 12 throws
                                 // ArgumentOutOfRangeException.
-                                sData = new DateTime(DateTime.Now.Year, Convert.ToInt32(sValue), 1);
+                                oData = new DateTime(DateTime.Now.Year, Convert.ToInt32(sValue), 1);
                                 break;
                             case DTMTypes.Period:
-                                DateTime sDateStart = DateTime.MinValue;
-                                DateTime sDateEnd = DateTime.MinValue;
+                                DateTime oDateStart = DateTime.MinValue;
+                                DateTime oDateEnd = DateTime.MinValue;
                                 // A period value must hold two 10-character dates back to back, so
                                 // a string shorter than 20 characters only logs the warning. Only
                                 // when both halves parse is a DTM written with an end date.
-                                if (sValue.Length < 20 || !(DateTime.TryParse(sValue.Substring(0, 10), out sDateStart) && DateTime.TryParse(sValue.Substring(10, 10), out sDateEnd)))
+                                if (sValue.Length < 20 || !(DateTime.TryParse(sValue.Substring(0, 10), out oDateStart) && DateTime.TryParse(sValue.Substring(10, 10), out oDateEnd)))
                                 {
                                     moLogger.AjouterWarning("Impossible de récupérer les dates de la période.", "EDIParser.CreateNonNADField() : Impossible d'extraire les deux dates de " + sValue);
                                 }
                                 else
                                 {
-                                    sData = sDateStart;
-                                    sDataEnd = sDateEnd;
+                                    oData = oDateStart;
+                                    oDataEnd = oDateEnd;
                                 }
                                 break;
                             default:
-                                DateTime sDataTry;
-                                if (!(DateTime.TryParse(sValue, out sDataTry)))
+                                DateTime oDataTry;
+                                if (!(DateTime.TryParse(sValue, out oDataTry)))
                                 {
                                     moLogger.Ajouter(Logger.LOG_NIVEAU.ERREUR, "Une donnée DTM n'a pas pu être transformée en date.",
                                                      string.Format("Valeur contenue dans le DFA : {0}, pour la zone {1}", sValue, sFieldName));
                                 }
                                 else
                                 {
-                                    sData = sDataTry;
+                                    oData = oDataTry;
                                 }
                                 break;
                         }
                         // An unparsable date writes nothing and counts nothing.
-                        if (!sData.HasValue)
+                        if (!oData.HasValue)
                         {
                             break;
                         }
                         iProcessedFields = 1;
-                        moEDIFlow.Append(CreateDTM(sData.Value, sDTMFormatType, CONST_STANDARD_FIELD_TYPE, sDataEnd));
+                        moEDIFlow.Append(CreateDTM(oData.Value, eDTMFormatType, CONST_STANDARD_FIELD_TYPE, oDataEnd));
                         break;
                     case TYPE_CCI:
                         string sCCIType;
@@ -673,8 +673,8 @@ namespace ComptaMetier.EDI
                         iProcessedFields = 2;
                         break;
                     case TYPE_QTY:
-                        double sQtyField;
-                        if (!(double.TryParse(sValue, out sQtyField)))
+                        double dQtyField;
+                        if (!(double.TryParse(sValue, out dQtyField)))
                         {
                             moLogger.Ajouter(Logger.LOG_NIVEAU.ERREUR, "Une donnée QTY n'a pas pu être transformée en double.",
                                              string.Format("Valeur contenue dans le DFA : {0}, pour la zone {1}", sValue, sFieldName));
@@ -683,7 +683,7 @@ namespace ComptaMetier.EDI
                         else
                         {
                             iProcessedFields = 1;
-                            moEDIFlow.Append(CreateQTY(sQtyField));
+                            moEDIFlow.Append(CreateQTY(dQtyField));
                         }
                         break;
 

@@ -16,9 +16,9 @@ namespace ComptaMetier.EDI
         /// <param name="sGroupName"></param>
         /// <param name="sBGMType"></param>
         /// <param name="iOccur"></param>
-        /// <param name="iHeaderGroups"></param>
+        /// <param name="iHeaderSegments"></param>
         /// <returns></returns>
-        string CreateFormHeader(string sGroupName, string sBGMType, int iOccur, out int iHeaderGroups)
+        string CreateFormHeader(string sGroupName, string sBGMType, int iOccur, out int iHeaderSegments)
         {
             StringBuilder sb = new StringBuilder();
 
@@ -109,7 +109,7 @@ namespace ComptaMetier.EDI
             // Each apostrophe ends one segment, so this count is the number of segments the header
             // closed itself. It feeds the UNT segment count. Any segment added here must keep the
             // same apostrophe convention, or the trailer count will be wrong.
-            iHeaderGroups = sb.ToString().Count(m => m == '\'');
+            iHeaderSegments = sb.ToString().Count(m => m == '\'');
 
             return sb.ToString();
         }

@@ -316,17 +316,17 @@ namespace ComptaMetier.EDI
         /// <summary>
         /// Fonction de création de la balise MOA
         /// </summary>
-        /// <param name="iValue">Valeur de la balise MOA</param>
+        /// <param name="dValue">Valeur de la balise MOA</param>
         /// <param name="iMOAType">Code type de la balise MOA</param>
         /// <returns>La balise MOA</returns>
-        public String CreateMOA_V2(Decimal iValue, Int32 iMOAType)
+        public String CreateMOA_V2(Decimal dValue, Int32 iMOAType)
         {
             // The amount is written without its sign, using French formatting with a comma
             // decimal. Its sign is carried only by the credit or debit code filled in below.
-            String sResult = DEFINITION_MOA_V2_FIELD.FillStringPlaceHolder(CONST_VALUE_TAG, Math.Abs(iValue).ToString(CultureInfo.GetCultureInfo("fr-FR"))).FillStringPlaceHolder("MOA_TYPE", iMOAType);
+            String sResult = DEFINITION_MOA_V2_FIELD.FillStringPlaceHolder(CONST_VALUE_TAG, Math.Abs(dValue).ToString(CultureInfo.GetCultureInfo("fr-FR"))).FillStringPlaceHolder("MOA_TYPE", iMOAType);
 
             // A zero amount always gets the zero-base code, whatever the MOA type.
-            if (iValue == 0)
+            if (dValue == 0)
             {
                 sResult = sResult.FillStringPlaceHolder("MOA_CODE", (Int32)MOAV2Val.SignificantZero); // 62 : Zéro base
             }
@@ -340,10 +340,10 @@ namespace ComptaMetier.EDI
                     case (Int32)TOTAL_TYPE_MOA.TOTAL_A_PAYER_HT : 
                     case (Int32)TOTAL_TYPE_MOA.TOTAL_HORS_PCT : 
                     case (Int32)TOTAL_TYPE_MOA.TOTAL_A_PAYER_HORS_PCT : 
-                        sResult = sResult.FillStringPlaceHolder("MOA_CODE", ((int)(iValue > 0 ? MOAV2Val.Credit : MOAV2Val.Debit)).ToString()); // 30 : Crédit, 29 si négatif
+                        sResult = sResult.FillStringPlaceHolder("MOA_CODE", ((int)(dValue > 0 ? MOAV2Val.Credit : MOAV2Val.Debit)).ToString()); // 30 : Crédit, 29 si négatif
                         break;
                     default:
-                        sResult = sResult.FillStringPlaceHolder("MOA_CODE", ((int)(iValue > 0 ? MOAV2Val.Debit : MOAV2Val.Credit)).ToString()); // 29 : Débit, 30 si négatif
+                        sResult = sResult.FillStringPlaceHolder("MOA_CODE", ((int)(dValue > 0 ? MOAV2Val.Debit : MOAV2Val.Credit)).ToString()); // 29 : Débit, 30 si négatif
                         break;
                 }
             }

@@ -259,23 +259,23 @@ namespace ComptaMetier.EDI
                 // overflow is prepended to the second line; a line shorter than 4 characters is
                 // right-padded with zeros. Example: a 40-character address keeps its first 35
                 // characters here and moves the last 5 in front of the second line.
-                string test = msClientAddress2;
-                string test2 = msClientAddress;
+                string sClientAddress2 = msClientAddress2;
+                string sClientAddress = msClientAddress;
                 // This split runs on the values just read from the header, so it is recomputed on
                 // every call; the constructor and CreateEDIFromDFA both call this method, and the
                 // second call starts again from the raw attributes rather than from the already
                 // split fields.
                 if (msClientAddress.Length > 35)
                 {
-                    test2 = msClientAddress.Substring(0, 35);
-                    test = test.Insert(0, msClientAddress.Substring(35, msClientAddress.Length - 35));
+                    sClientAddress = msClientAddress.Substring(0, 35);
+                    sClientAddress2 = sClientAddress2.Insert(0, msClientAddress.Substring(35, msClientAddress.Length - 35));
                 }
                 else if (msClientAddress.Length < 4)
                 {
-                    test2 = msClientAddress + string.Concat(Enumerable.Repeat("0", 4 - msClientAddress.Length));
+                    sClientAddress = msClientAddress + string.Concat(Enumerable.Repeat("0", 4 - msClientAddress.Length));
                 }
-                msClientAddress = test2;
-                msClientAddress2 = test;
+                msClientAddress = sClientAddress;
+                msClientAddress2 = sClientAddress2;
             }
             else
             {
@@ -413,7 +413,7 @@ namespace ComptaMetier.EDI
                 #region Message
 
                 int iMessageOccurence = 0;
-                Dictionary<string, int> moGroupOccurrenceCount = new Dictionary<string, int>();
+                Dictionary<string, int> oGroupOccurrenceCount = new Dictionary<string, int>();
                 string sCurrentGroup = null;
                 int iFormCount = 0;
                 bool bFirst = false;
@@ -442,11 +442,11 @@ namespace ComptaMetier.EDI
                         // Groups are ordered by GroupeName, so all groups that share a message
                         // name arrive one after another; bFirst is true only for the first of
                         // them, which is the only one that writes the message header.
-                        if (moGroupOccurrenceCount.ContainsKey(group.GroupeName))
-                            moGroupOccurrenceCount[group.GroupeName] += 1;
+                        if (oGroupOccurrenceCount.ContainsKey(group.GroupeName))
+                            oGroupOccurrenceCount[group.GroupeName] += 1;
                         else
                         {
-                            moGroupOccurrenceCount.Add(group.GroupeName, 1);
+                            oGroupOccurrenceCount.Add(group.GroupeName, 1);
                             bFirst = true;
                         }
 
@@ -463,7 +463,7 @@ namespace ComptaMetier.EDI
 
                             // The footer of the previous message is written before the header of
                             // the new one, using the occurrence count of the group being closed.
-                            CreateMessageGroupFooterAndAddToFlow(moGroupOccurrenceCount[sCurrentGroup], iMessageOccurence);
+                            CreateMessageGroupFooterAndAddToFlow(oGroupOccurrenceCount[sCurrentGroup], iMessageOccurence);
                             iMessageOccurence += 1;
 
                             sCurrentGroup = group.GroupeName;
@@ -476,11 +476,11 @@ namespace ComptaMetier.EDI
                         miCurrentSequence = 1;
 
                         bool is2035V2 = false;
-                        int iFormsCount;
-                        moEDIFlow.Append(CreateFormHeader(group.GroupeName, group.BGMName, iFormCount, out iFormsCount));
+                        int iSegmentsCount;
+                        moEDIFlow.Append(CreateFormHeader(group.GroupeName, group.BGMName, iFormCount, out iSegmentsCount));
                         // The extra one accounts for a segment written with the form header that
                         // the returned count does not include.
-                        iFormsCount += 1;
+                        iSegmentsCount += 1;
 
                         foreach (XElement form2035 in group.Elements)
                         {
@@ -495,7 +495,7 @@ namespace ComptaMetier.EDI
                             // missing from the segment count.
                             try
                             {
-                                iFormsCount += Create2035FormAndAddToFlow(form2035, is2035V2);
+                                iSegmentsCount += Create2035FormAndAddToFlow(form2035, is2035V2);
                             }
                             catch (Exception ex)
                             {
@@ -503,13 +503,13 @@ namespace ComptaMetier.EDI
                             }
                         }
 
-                        CreateFormGroupFooterAndAddToFlow(iFormsCount, iFormCount);
+                        CreateFormGroupFooterAndAddToFlow(iSegmentsCount, iFormCount);
                     }
                 }
 
                 // Closes the last open message. If every group was skipped, sCurrentGroup is still
                 // null and this indexer throws.
-                CreateMessageGroupFooterAndAddToFlow(moGroupOccurrenceCount[sCurrentGroup], iMessageOccurence);
+                CreateMessageGroupFooterAndAddToFlow(oGroupOccurrenceCount[sCurrentGroup], iMessageOccurence);
                 #endregion
             }
             else
