@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using System.Threading;
 using System.Globalization;
 using System.Reflection;
 using BoiteOutils;
@@ -55,7 +54,7 @@ namespace ComptaMetier.EDI
                         case TYPE_CPT:
                             break;
                         case TYPE_MOA:
-                            lsDFACPTMOAZoneNames.Add(defnode.Attribute("NOM").Value);
+                            lsDFACPTMOAZoneNames.Add(defnode.Attribute(CONST_DICO_CHAMP_NOM).Value);
                             continue;
                         default:
                             continue;
@@ -149,7 +148,7 @@ namespace ComptaMetier.EDI
                 throw new ArgumentNullException("InsertDFAIntoEDI() : Aucune corrélation de dictionnaire n'a été trouvée.");
             }
             //Si un attribut manque
-            if (oChampElement.Attribute(CONST_DICO_CHAMP_TYPE) == null || oChampElement.Attribute("NOM") == null)
+            if (oChampElement.Attribute(CONST_DICO_CHAMP_TYPE) == null || oChampElement.Attribute(CONST_DICO_CHAMP_NOM) == null)
             {
                 throw new FormatException(string.Format("InsertDFAIntoEDI() : Il manque un ou plusieurs attribut à la balise dictionnaire. Actuel = {0}",
                                                         oChampElement.ToString()));
@@ -162,7 +161,7 @@ namespace ComptaMetier.EDI
             int fields = 0;
 
             string sElementType = oChampElement.Attribute(CONST_DICO_CHAMP_TYPE).Value;
-            string sFieldName = oChampElement.Attribute("NOM").Value;            
+            string sFieldName = oChampElement.Attribute(CONST_DICO_CHAMP_NOM).Value;            
             string sSearchZone = string.Empty;
 
             bool isDynamic = false;
@@ -346,13 +345,13 @@ namespace ComptaMetier.EDI
             {
                 throw new ArgumentNullException(string.Format("Le champ EDI {0} n'a pas pu être trouvé dans le dictionnaire.", sFieldName));
             }
-            if (string.IsNullOrWhiteSpace(sFieldName) && oChampElement.Attribute("NOM") == null)
+            if (string.IsNullOrWhiteSpace(sFieldName) && oChampElement.Attribute(CONST_DICO_CHAMP_NOM) == null)
             {
                 throw new ArgumentNullException(string.Format("Un champ EDI ne possède pas d'attribut 'NOM' et na pas pu être traité"));
             }
-            if (oChampElement.Attribute("NOM") != null)
+            if (oChampElement.Attribute(CONST_DICO_CHAMP_NOM) != null)
             {
-                sFieldName = oChampElement.Attribute("NOM").Value;
+                sFieldName = oChampElement.Attribute(CONST_DICO_CHAMP_NOM).Value;
             }
 
             //Variable locale permettant de compter le nombre de données écrites dans le document EDIFACT.
@@ -460,7 +459,7 @@ namespace ComptaMetier.EDI
 
             if (oDFANode == null && !bIsDynamic)
             {
-                throw new ArgumentNullException(string.Format("CreateNonNADField() : Le noeud DFA n'a pas été fourni pour le champ {0}", oChampElement.Attribute("NOM").Value));
+                throw new ArgumentNullException(string.Format("CreateNonNADField() : Le noeud DFA n'a pas été fourni pour le champ {0}", oChampElement.Attribute(CONST_DICO_CHAMP_NOM).Value));
             }
 
             // Static fields must carry both a value and a code attribute, because both are read
@@ -763,7 +762,7 @@ namespace ComptaMetier.EDI
         /// <param name="sValue">La valeur à mettre dans le flux.</param>
         /// <param name="sTypeRFF">Le type de la valeur RFF</param>
         /// <returns>Chaîne avec le format correct pour la zone EETEM.</returns>
-        private string CreateRFF(string sValue, string sTypeRFF = "ZZZ")
+        private string CreateRFF(string sValue, string sTypeRFF = CONST_STANDARD_FIELD_TYPE)
         {
             return DEFINITION_RFF_FIELD.FillStringPlaceHolder("RFF_TYPE", sTypeRFF)
                                        .FillStringPlaceHolder(CONST_VALUE_TAG, sValue);
@@ -784,13 +783,13 @@ namespace ComptaMetier.EDI
             if (iValue < 0)
             {
                 //On rajoute le signe en tant que valeur MOA.
-                sMOA = sMOA.FillStringPlaceHolder("MOA_VAL", 65.ToString());
+                sMOA = sMOA.FillStringPlaceHolder("MOA_VAL", ((int)MOAVal.Negative).ToString());
             }
             else
             {
                 if (iValue == 0)
                 {
-                    sMOA = sMOA.FillStringPlaceHolder("MOA_VAL", 62.ToString());
+                    sMOA = sMOA.FillStringPlaceHolder("MOA_VAL", ((int)MOAVal.SignificantZero).ToString());
                 }
                 else
                 {
@@ -807,11 +806,8 @@ namespace ComptaMetier.EDI
         /// <returns>Chaîne avec le format correct pour la zone EETEM.</returns>
         private string CreateFTX(string sText)
         {
-            string sParsedText = sText;
-
-
             //On met en majuscule et on enlève les accents et les caractères interdits.
-            sParsedText = sParsedText.ReplaceStringForbiddenChars(macForbiddenChars, " ").RemoveDiacritics().ToUpper();
+            string sParsedText = sText.ReplaceStringForbiddenChars(macForbiddenChars, " ").RemoveDiacritics().ToUpper();
 
             return DEFINITION_FTX_FIELD.FillStringPlaceHolder(CONST_VALUE_TAG, sParsedText);
         }

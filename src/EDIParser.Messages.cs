@@ -68,7 +68,7 @@ namespace ComptaMetier.EDI
 
             // These parameters are read from the ini file on every header build, so edits to the
             // file apply from the next form onward.
-            string sOGACabinetName = Ini.Lit(CONST_INI_SECTION_AGA, "NOM", _ediParamsFilePath);
+            string sOGACabinetName = Ini.Lit(CONST_INI_SECTION_AGA, CONST_INI_SECTION_AGA_KEY_NAME, _ediParamsFilePath);
             string sOGACabinetAddress1 = Ini.Lit(CONST_INI_SECTION_AGA, CONST_INI_SECTION_AGA_KEY_ADRESS1, _ediParamsFilePath);
             string sOGACabinetAddress2 = Ini.Lit(CONST_INI_SECTION_AGA, CONST_INI_SECTION_AGA_KEY_ADRESS2, _ediParamsFilePath);
             string sOGACabinetPostalCode = Ini.Lit(CONST_INI_SECTION_AGA, CONST_INI_SECTION_AGA_KEY_POSTALCODE, _ediParamsFilePath);
@@ -266,7 +266,7 @@ namespace ComptaMetier.EDI
                     {
                         if (!bIsEDIv2)
                         {
-                            List<string> lsDFAZoneNames = required2035GroupedValues.Elements.Select(m => m.Attribute("NOM").Value).ToList();
+                            List<string> lsDFAZoneNames = required2035GroupedValues.Elements.Select(m => m.Attribute(CONST_DICO_CHAMP_NOM).Value).ToList();
 
                             // A group made of a single NAD field takes the path where each
                             // repetition becomes one NAD segment.
@@ -334,12 +334,12 @@ namespace ComptaMetier.EDI
                                                     // A NAD already emitted for this repetition is
                                                     // skipped, since its zones were all consumed at
                                                     // once.
-                                                    if (lsCurrentNADs.Contains(oDicElement.Attribute("NOM").Value))
+                                                    if (lsCurrentNADs.Contains(oDicElement.Attribute(CONST_DICO_CHAMP_NOM).Value))
                                                     {
                                                         continue;
                                                     }
 
-                                                    lsCurrentNADs.Add(oDicElement.Attribute("NOM").Value);
+                                                    lsCurrentNADs.Add(oDicElement.Attribute(CONST_DICO_CHAMP_NOM).Value);
 
                                                     // All DFA zones of this repetition that belong to
                                                     // the NAD are wrapped together, so one NAD segment
@@ -408,9 +408,9 @@ namespace ComptaMetier.EDI
             {
                 // Collects the names of every descendant field that carries a name. These are used
                 // as code suffixes below.
-                if (oDicChampInfo.Attribute("NOM") != null)
+                if (oDicChampInfo.Attribute(CONST_DICO_CHAMP_NOM) != null)
                 {
-                    lsDFACPTMOAZoneNames.Add(oDicChampInfo.Attribute("NOM").Value);
+                    lsDFACPTMOAZoneNames.Add(oDicChampInfo.Attribute(CONST_DICO_CHAMP_NOM).Value);
                 }
             }
 

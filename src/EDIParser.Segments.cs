@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Globalization;
-using System.Diagnostics.CodeAnalysis;
 
 using BoiteOutils;
 
@@ -20,7 +19,7 @@ namespace ComptaMetier.EDI
         /// <param name="sTypeDTM">Le type de date à créer (cf EDIFACT)</param>
         /// <param name="oPeriodEndDate">La date de fin si le type d'affichage requis est une période</param>
         /// <returns>Une date formatée selon la norme EDIFACT</returns>
-        private string CreateDTM(DateTime oDateValue, DTMTypes eDisplayType, String sTypeDTM = "ZZZ", DateTime? oPeriodEndDate = null)
+        private string CreateDTM(DateTime oDateValue, DTMTypes eDisplayType, String sTypeDTM = CONST_STANDARD_FIELD_TYPE, DateTime? oPeriodEndDate = null)
         {
             String result = DEFINITION_DTM_FIELD.FillStringPlaceHolder("DTM_TYPE", sTypeDTM).FillStringPlaceHolder("DISPLAY_TYPE", ((Int32)eDisplayType).ToString());
             switch (eDisplayType)
@@ -41,7 +40,7 @@ namespace ComptaMetier.EDI
                 // A period is written as start then end, each as yyyyMMdd. For example, 1 Jan 2014
                 // to 31 Dec 2014 gives "2014010120141231".
                 case DTMTypes.Period :
-                    if (!oPeriodEndDate.HasValue || !oPeriodEndDate.HasValue)
+                    if (!oPeriodEndDate.HasValue)
                     {
                         // With no end date, the problem is logged as critical but no exception is
                         // thrown, and the value placeholder stays unfilled in the returned string.
@@ -122,7 +121,7 @@ namespace ComptaMetier.EDI
         /// <param name="cCom">Le canal de communication pricincipal de l'adhérent</param>
         /// <param name="sTypeNAD">Le type de NAD</param>
         /// <returns>La balise NAD</returns>
-        private String CreateNAD(NAD_ID cID, NAD_RECIPIENT cRecipient, NAD_ADDRESS cAddress, NAD_COM cCom = null, String sTypeNAD = "ZZZ")
+        private String CreateNAD(NAD_ID cID, NAD_RECIPIENT cRecipient, NAD_ADDRESS cAddress, NAD_COM cCom = null, String sTypeNAD = CONST_STANDARD_FIELD_TYPE)
         {
             // Each part that is null is filled with an empty string, so no placeholder is left in
             // the segment. Parts are written through their own ToString.
@@ -356,6 +355,6 @@ namespace ComptaMetier.EDI
         /// <summary>
         /// These characters are reserved as EDIFACT separators and the release character.
         /// </summary>
-        protected static Char[] macForbiddenChars = new Char[] { Char.Parse("'"), Char.Parse("+"), Char.Parse(":"), Char.Parse(","), Char.Parse("?") };
+        protected static Char[] macForbiddenChars = new Char[] { '\'', '+', ':', ',', '?' };
     }
 }
